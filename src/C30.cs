@@ -1,0 +1,7 @@
+public class C30 : UnityEngine.MonoBehaviour
+{
+    public void OnEnd()
+    {
+        MainManager.Instance.PlayStory();
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DialougePanel : MonoBehaviour
+{
+
+    public Transform[] spriteOrderPositions;
+}

@@ -1,0 +1,72 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Menu_SelectEpisode : MonoBehaviour
+{
+    [SerializeField]
+    private Text _startButtonText;
+    [SerializeField]
+    private string newEpisodeText;
+    [SerializeField]
+    private string contuneEpisodeText;
+    [SerializeField]
+    private string freePlayText;
+    [SerializeField]
+    private GameObject _obj;
+    [SerializeField]
+    private Menu_SelectEpisode_Button[] _buttons;
+    private Episodes.EpisodeState state;
+    public void Active()
+    {
+        _obj.SetActive(true);
+        state = Episodes.Instance.GetCurrentEpisode();
+        Debug.Log(state.FarsiName);
+        Debug.Log(state.episodeIndex);
+        Debug.Log(state.IsLastEpisode);
+        Debug.Log(state.IsNew);
+        if (!state.IsLastEpisode)
+        {
+            if (state.IsNew)
+            {
+                _startButtonText.text = newEpisodeText.Replace("*", state.FarsiName);
+            }
+            else
+            {
+                _startButtonText.text = contuneEpisodeText.Replace("*", state.FarsiName);
+            }
+        }
+        else
+        {
+            _startButtonText.text = freePlayText;
+        }
+
+        for (int i = 0; i < _buttons.Length; i++)
+        {
+            bool isLocked = false;
+            if (i < 1) {
+                isLocked = false;
+            } else {
+                isLocked = !Episodes.Instance.GameEpisodes[i - 1].IsDone;
+            } 
+
+            _buttons[i].Active(i, isLocked, Episodes.Instance.GameEpisodes[i].IsDone);
+        }
+    }
+
+    public void Deactive()
+    {
+        _obj.SetActive(false);
+    }
+
+    public void OnClickContune()
+    {
+        if (state.IsNew)
+        {
+            Episodes.Instance.StartNewEpisode(state.episodeIndex);
+        }
+        else
+        {
+            Episodes.Instance.OnContuneGameClick();
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class Menu_SelectEpisode_Button : MonoBehaviour
+{
+    [SerializeField]
+    private GameObject _lockObj;
+    [SerializeField]
+    private GameObject _tickObj;
+
+    private bool _isLock;
+    private int _index;
+    public void Active(int index, bool isLock, bool isDone)
+    {
+        _index = index;
+        _isLock = isLock;
+        _lockObj.SetActive(isLock);
+        _tickObj.SetActive(isDone);
+    }
+
+    public void OnClick()
+    {
+        if (_isLock)
+        {
+            MessageBox.Instance.ShowMessage("ﺖﻤﺴﻗ ﻦﯾﺍ ﻥﺩﺮﻛ ىﺯﺎﺑ ىﺍﺮﺑ", "...ﯽﻨﻛ ﻡﻮﻤﺗ ﻭﺭ ﺶﻠﺒﻗ ﺖﻤﺴﻗ ﺪﯾﺎﺑ", null);
+        }
+        else
+        {
+            MessageBox.Instance.AskMeessage("؟ﻪﺸﺑ ﻉﻭﺮﺷ * ىﺍﺪﺘﺑﺍ ﺯﺍ ﻥﺎﺘﺳﺍﺩ ﻪﻛ ىﺍﻮﺨﯿﻣ".Replace("*", Episodes.Instance.GameEpisodes[_index].FarsiName),
+            ".ﻪﺸﯿﻣ کﺎﭘ ﺖﺘﻓﺮﺸﯿﭘ ﻪﻤﻫ ىﺭﻮﺠﻨﯾﺍ", (result) =>
+           {
+               if (result)
+               {
+                   Episodes.Instance.StartNewEpisode(_index);
+               }
+           });
+        }
+    }
+}
