@@ -1,4 +1,5 @@
 using System;
+using StorySystem;
 using UnityEngine;
 using GameEvents;
 

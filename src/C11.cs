@@ -1,3 +1,4 @@
+using StorySystem;
 using UnityEngine;
 
 public class C11 : MonoBehaviour

@@ -1,5 +1,6 @@
 using Conversation;
 using System;
+using StorySystem;
 using UnityEngine;
 using UnityEngine.UI;
 

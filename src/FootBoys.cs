@@ -1,6 +1,7 @@
 using Conversation;
 using System;
 
+using StorySystem;
 using UnityEngine;
 
 /// <summary>

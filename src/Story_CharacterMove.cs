@@ -1,3 +1,4 @@
+using StorySystem;
 using UnityEngine;
 
 /// <summary>

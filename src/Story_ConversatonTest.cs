@@ -1,5 +1,4 @@
 using Conversation;
-using Spine;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,4 @@
-using Spine;
+using StorySystem;
 using UnityEngine;
 
 /// <summary>

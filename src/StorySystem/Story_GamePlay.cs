@@ -1,5 +1,4 @@
 using Conversation;
-using MarketSystem;
 using StoryAdditive;
 using System;
 using System.Collections.Generic;

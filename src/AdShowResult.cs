@@ -1,0 +1,4 @@
+public enum AdShowResult
+{
+    Showed, CancelledByUser, Failed, ReachLimit, Installed
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Conversation
+{
+    [CreateAssetMenu(menuName = "Conversation")]
+    public class ConversationData : ScriptableObject
+    {
+        public string[] Lines;
+    }
+}

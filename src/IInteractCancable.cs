@@ -1,0 +1,4 @@
+public interface IInteractCancable
+{
+    void OnCancleInteraction();
+}

@@ -1,0 +1,5 @@
+public interface IInteractable
+{
+    bool CanInteract();
+    void OnInteract();
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace StorySystem
+{
+    public class MarketButton : MonoBehaviour
+    {
+    }
+}
