@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: GameObject (activation, components, messages, scene membership).
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 
@@ -68,6 +69,7 @@ namespace UnityEngine
                 if (GetComponent(r.m_Type0) == null)
                     AddComponent(r.m_Type0);
             var c = (Component)Engine.New(componentType);
+            Defaults(c);
             c.go = this;
             comps.Add(c);
             if (c is MonoBehaviour b)
@@ -84,6 +86,8 @@ namespace UnityEngine
         }
 
         public Component GetComponent(Type type) => comps.Find(type.IsInstanceOfType);
+
+        public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
 
         // This object first, then its children depth-first; inactive ones skipped unless asked.
         public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -105,7 +109,7 @@ namespace UnityEngine
 
         // Calls the named method (no parameter, or one taking value) on every script of this
         // active object; an error is logged when none has it.
-        public void SendMessage(string methodName, object value = null)
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             if (!activeInHierarchy)
                 return;
@@ -121,8 +125,12 @@ namespace UnityEngine
                 received = true;
                 Engine.Call(b, m, m.GetParameters().Length == 0 ? null : new[] { value });
             }
-            if (!received)
+            if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
     }
+
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+    public enum FindObjectsSortMode { None, InstanceID }
 }

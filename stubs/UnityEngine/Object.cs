@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -56,6 +57,16 @@ namespace UnityEngine
                         if (c is T t)
                             return t;
             return null;
+        }
+
+        // Every component of that type (or every GameObject) on active objects.
+        public static T[] FindObjectsByType<T>(FindObjectsSortMode sortMode) where T : Object
+        {
+            var found = new List<T>();
+            foreach (var go in Engine.Objects)
+                if (go.activeInHierarchy)
+                    found.AddRange(go is T g ? new[] { g } : go.comps.OfType<T>());
+            return found.ToArray();
         }
 
         // Copies a GameObject (or a component's) with its children as Unity's serializer does:
@@ -128,6 +139,23 @@ namespace UnityEngine
                 && t.Assembly != typeof(object).Assembly;
         }
 
+        // As Unity's serializer leaves a new script or asset: no serialized string, array, list or
+        // [Serializable] class field is null.
+        internal static void Defaults(object o, int depth = 7)
+        {
+            for (var t = o.GetType(); t != null && t != typeof(object); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    var ft = f.FieldType;
+                    if (!Serialized(f) || f.GetValue(o) != null || typeof(Object).IsAssignableFrom(ft) || depth == 0)
+                        continue;
+                    var v = ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Engine.New(ft);
+                    f.SetValue(o, v);
+                    if (!ft.IsArray && !ft.IsGenericType && ft != typeof(string) && !ft.IsValueType)
+                        Defaults(v, depth - 1);
+                }
+        }
+
         static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
         {
             if (v == null)
@@ -166,6 +194,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Engine.New(type);
+            Defaults(so);
             Wake(so);
             return so;
         }

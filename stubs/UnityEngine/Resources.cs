@@ -30,6 +30,7 @@ namespace UnityEngine
             var asset = (ScriptableObject)Engine.New(typeof(T));
             asset.name = Path.GetFileName(path);
             JsonConvert.PopulateObject(File.ReadAllText(file), asset, settings);
+            Object.Defaults(asset);
             ScriptableObject.Wake(asset);
             loaded[path] = asset;
             return (T)(Object)asset;
