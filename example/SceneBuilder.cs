@@ -210,7 +210,7 @@ public static class SceneBuilder
         var zone = Make<InteractivePoint>("Shopkeeper", null, "Visual");
         zone.gameObject.AddComponent<BoxCollider2D>();
         zone.MyTransform = zone.transform;
-        zone.transform.position = new Vector3(6, 0, 0);
+        zone.transform.position = new Vector3(4, 0, 0);
         zone.ForceToWalkNear = true;
         zone.NearDistance = 1;
         var job = new InteractivePoint.Job { HasItem = true, Item = new InteractivePoint.BuyItem { Icon = (Sprite)World.Blank(typeof(Sprite), "icon", null), FarsiName = "Lamp", CoinPrice = 50 } };
