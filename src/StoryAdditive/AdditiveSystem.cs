@@ -42,7 +42,8 @@ namespace StoryAdditive
         }
 
         /// <summary>
-        /// The callback runs at once, before any scene load it triggers takes effect.
+        /// The end text stays up for a second; the callback runs at once, before any scene load it
+        /// triggers takes effect.
         /// </summary>
         public void End(bool result)
         {
@@ -57,6 +58,11 @@ namespace StoryAdditive
             Action<bool> end = _end;
             _end = null;
             end?.Invoke(result);
+            Invoke(nameof(hidePage), 1f);
+        }
+
+        void hidePage()
+        {
             _obj.SetActive(false);
         }
     }

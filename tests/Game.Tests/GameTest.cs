@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -16,6 +17,10 @@ public abstract class GameTest : IDisposable
         AndroidBridge.Pays = false;
         MyketPlugin.MyketIAB.Pays = false;
         AdiveryUnity.Adivery.Next = AdiveryUnity.AdOutcome.Watched;
+        // The SDK stand-ins are static, as the real ones are: a new run starts with none of their state.
+        foreach (var t in new[] { typeof(AdiveryUnity.Adivery), typeof(MyketPlugin.MyketIAB) })
+            foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+                f.FieldType.GetMethod("Clear")?.Invoke(f.GetValue(null), null);
         UnityEngine.Random.InitState(1);
     }
 
