@@ -79,8 +79,8 @@ public static class SceneBuilder
         }).ToArray();
 
         var coins = View<CoinSystem>("CoinSystem", "_obj");
-        World.Set(coins, "_coinCircle", World.Add<CoinCircleRotator>("CoinCircle", coins.transform).gameObject);
-        var circle = ((GameObject)World.Get(coins, "_coinCircle")).transform;
+        var circle = World.Add<CoinCircleRotator>("CoinCircle", coins.transform).transform;
+        World.Set(coins, "_coinCircle", circle.gameObject);
         World.Set(coins, "_circleTargets", Enumerable.Range(0, 4).Select(i => World.Obj("Target" + i, circle).transform).ToArray());
         View<MessageBox>("MessageBox", "_obj");
         Shop();
@@ -176,9 +176,7 @@ public static class SceneBuilder
         storyCam.ZoomSpeed = 2;
 
         var envs = World.Add<Story_EnvManager>("Environments");
-        envs.Envs = new[] { Env("Street", -20, 20, 0, 1, 17), Env("Prison", -10, 10, 1, 0, -7) };
-        envs.Envs[1].Obj.transform.SetParent(envs.transform);
-        envs.Envs[0].Obj.transform.SetParent(envs.transform);
+        envs.Envs = new[] { Env(envs.transform, "Street", -20, 20, 0, 1, 17), Env(envs.transform, "Prison", -10, 10, 1, 0, -7) };
 
         var hero = Hero();
         var play = World.Add<Story_GamePlay>("StoryGamePlay");
@@ -218,9 +216,9 @@ public static class SceneBuilder
         zone.Jobs = new[] { job };
     }
 
-    static Story_EnvManager.Env Env(string name, float left, float right, int index, int other, float entry)
+    static Story_EnvManager.Env Env(Transform parent, string name, float left, float right, int index, int other, float entry)
     {
-        var limit = World.Add<Story_Env>(name + "Limits");
+        var limit = World.Add<Story_Env>(name + "Limits", parent);
         limit.LeftLimit = left;
         limit.RightLimit = right;
         limit.PlayerLeftLimit = left + 2;

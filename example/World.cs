@@ -31,25 +31,21 @@ public static class World
     /// <summary>Sets a field, serialized private ones too, by name.</summary>
     public static void Set(object target, string field, object value)
     {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, All | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
+        FieldOf(target, field).SetValue(target, value);
     }
 
     public static object Get(object target, string field)
+    {
+        return FieldOf(target, field).GetValue(target);
+    }
+
+    static FieldInfo FieldOf(object target, string field)
     {
         for (var t = target.GetType(); t != null; t = t.BaseType)
         {
             var f = t.GetField(field, All | BindingFlags.DeclaredOnly);
             if (f != null)
-                return f.GetValue(target);
+                return f;
         }
         throw new MissingFieldException(target.GetType().Name, field);
     }

@@ -44,10 +44,7 @@ namespace StorySystem
                 return;
             _isAsking = false;
             // Too few coins answers false.
-            CoinSystem.Instance.UseCoin(_price, true, ok =>
-            {
-                answer(ok);
-            });
+            CoinSystem.Instance.UseCoin(_price, true, answer);
         }
 
         public void OnCancelClick()

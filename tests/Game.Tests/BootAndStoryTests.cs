@@ -12,7 +12,6 @@ public class BootAndStoryTests : GameTest
     static Transform Cam => Play.MyCamera.Camera;
     static Animator Anim => Play.MyCharacter.MyDriver.Avatars[0].Animator;
     static string Scene => SceneManager.GetActiveScene().name;
-    static bool Shown(object o, string f) => Field<GameObject>(o, f).activeSelf;
 
     static void Save(int episode, int checkPoint)
     {

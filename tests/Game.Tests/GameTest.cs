@@ -47,4 +47,6 @@ public abstract class GameTest : IDisposable
     protected static void Run(float seconds) => World.Run(seconds);
 
     protected static T Field<T>(object target, string field) => (T)World.Get(target, field);
+
+    protected static bool Shown(object target, string field) => Field<GameObject>(target, field).activeSelf;
 }

@@ -20,7 +20,6 @@ public class StoryPiecesTests : GameTest
     static Story_GamePlay P => Story_GamePlay.Instance;
     static StoryData SD => StoryData.Instance;
     static bool Frozen => !P.CanMove;
-    static bool On(object c, string f) => Field<GameObject>(c, f).activeSelf;
     static string Line => Field<Text>(ConversationSystem.Instance, "_text").text;
     static void Tap() => ConversationSystem.Instance.OnClick();
     static bool Ev(string e) => EventManager.Instance.IsExistEvent(e);
@@ -58,14 +57,14 @@ public class StoryPiecesTests : GameTest
         var zone = Object.FindAnyObjectByType<InteractivePoint>();
         zone.OnInteract();
         Run(4);
-        Assert.True(On(P.ShopPage, "_obj") && Frozen);
+        Assert.True(Shown(P.ShopPage, "_obj") && Frozen);
         P.ShopPage.OnBuyClick();
         Assert.Equal((10, (0, 1)), (CoinSystem.Instance.Coin, Cp));
-        Assert.False(On(P.ShopPage, "_obj") || Frozen);
+        Assert.False(Shown(P.ShopPage, "_obj") || Frozen);
         zone.OnInteract();
         P.ShopPage.OnBuyClick();
         Assert.Equal((10, (0, 1)), (CoinSystem.Instance.Coin, Cp));
-        Assert.True(On(CurrencyShop.Instance, "_obj"));
+        Assert.True(Shown(CurrencyShop.Instance, "_obj"));
         Assert.False(Frozen);
     }
 
@@ -79,13 +78,13 @@ public class StoryPiecesTests : GameTest
         Tap();
         Assert.True(Frozen && Line == "I need parts.");
         Tap();
-        Assert.False(Frozen || On(ConversationSystem.Instance, "_obj"));
+        Assert.False(Frozen || Shown(ConversationSystem.Instance, "_obj"));
 
         var boys = Make<FootBoys>("Workers", new GameObject[0], "GiveCoinInteract", new GameObject[0], "IntroCon", Talk("Hi"), "NotBuyyedCon", Talk("Bye"));
         boys.OnBuyClick();
         Assert.Equal("Hi", Line);
         Tap();
-        Assert.True(On(OfflineWorker.Instance, "_page") && Frozen);
+        Assert.True(Shown(OfflineWorker.Instance, "_page") && Frozen);
         OfflineWorker.Instance.OnCloseClick();
         Assert.Equal("Bye", Line);
         Tap();
@@ -95,7 +94,7 @@ public class StoryPiecesTests : GameTest
         Run(0.6f);
         Assert.Equal("Test", Line);
         Tap();
-        Assert.False(On(ConversationSystem.Instance, "_obj"));
+        Assert.False(Shown(ConversationSystem.Instance, "_obj"));
     }
 
     // Job 12: C shows the sky for 4.5 s with moving clouds, controls hidden
@@ -120,9 +119,9 @@ public class StoryPiecesTests : GameTest
     {
         Story();
         P.Pause();
-        Assert.True(Time.timeScale == 0 && On(P._pause, "_obj") && P._input.IsHide);
+        Assert.True(Time.timeScale == 0 && Shown(P._pause, "_obj") && P._input.IsHide);
         P.UnPause();
-        Assert.False(Time.timeScale == 0 || On(P._pause, "_obj") || P._input.IsHide);
+        Assert.False(Time.timeScale == 0 || Shown(P._pause, "_obj") || P._input.IsHide);
     }
 
     // Job 14: PlayAdditive shows the loading page, opens the scene, on its end undoes it all (result once)
@@ -142,9 +141,9 @@ public class StoryPiecesTests : GameTest
         P.EnvironmentAudioMixer.GetFloat("Environment", out vol);
         Assert.Equal((true, 1, -8f), (result.Value, calls, vol));
         Assert.False(Frozen || P.BlackLoading.MyGameObject.activeSelf);
-        Assert.True(arrow.activeSelf && street.isPlaying && On(AdditiveSystem.Instance, "_obj"));
+        Assert.True(arrow.activeSelf && street.isPlaying && Shown(AdditiveSystem.Instance, "_obj"));
         Run(1.1f);
-        Assert.True(!mini && !On(AdditiveSystem.Instance, "_obj"));
+        Assert.True(!mini && !Shown(AdditiveSystem.Instance, "_obj"));
     }
 
     // Job 15: the board shows the checkpoint's task and changes on ReachCheckPoint
@@ -220,9 +219,9 @@ public class StoryPiecesTests : GameTest
 
         var play = P;
         Make<C30>().OnEnd();
-        Assert.True(On(Core.Instance.BlackPageRefrence, "_obj"));
+        Assert.True(Shown(Core.Instance.BlackPageRefrence, "_obj"));
         Run(0.2f);
-        Assert.True(P && P != play && !On(Core.Instance.BlackPageRefrence, "_obj"));
+        Assert.True(P && P != play && !Shown(Core.Instance.BlackPageRefrence, "_obj"));
     }
 
     static CamClip.Shot Shot(CamClip c, float x, bool main = false)
@@ -250,13 +249,13 @@ public class StoryPiecesTests : GameTest
         clip.StartWithBlack = clip.EndWithBlack = true;
         bool ended = false;
         P.CamClipPlayer.Play(clip, () => ended = true);
-        Assert.True(Frozen && On(P.CamClipPlayer, "_blackPageObj") && !clip.Obj.activeSelf);
+        Assert.True(Frozen && Shown(P.CamClipPlayer, "_blackPageObj") && !clip.Obj.activeSelf);
         Run(0.6f);
-        Assert.True(clip.Obj.activeSelf && !On(P.CamClipPlayer, "_blackPageObj"));
+        Assert.True(clip.Obj.activeSelf && !Shown(P.CamClipPlayer, "_blackPageObj"));
         Assert.InRange(clip.CamT.position.x, -29.9f, -1);
         Run(0.7f);
         Assert.Equal(P.MyCamera.MyCameraT.position.x, clip.CamT.position.x, 1);
-        Assert.True(On(P.CamClipPlayer, "_blackPageObj") && !ended);
+        Assert.True(Shown(P.CamClipPlayer, "_blackPageObj") && !ended);
         Run(0.2f);
         Assert.True(ended && !clip.Obj.activeSelf && !Frozen);
     }
@@ -315,7 +314,7 @@ public class StoryPiecesTests : GameTest
 
         var walk = Make<Story_SideWalk>();
         Run(0.1f);
-        Assert.False(On(walk, "_rainDrops"));
+        Assert.False(Shown(walk, "_rainDrops"));
         Assert.NotNull(Field<Action<bool>>(P, "OnChangeRain"));
         walk.enabled = false;
         Assert.Null(Field<Action<bool>>(P, "OnChangeRain"));
@@ -379,9 +378,9 @@ public class StoryPiecesTests : GameTest
         Assert.True(obs.gameObject.activeSelf && obs.transform.position.x >= 6);
         Trigger("_startTrigger");
         var jump = Field<Minigame_Dog_Button>(sys, "_jumpButton");
-        Assert.True(Time.timeScale < 1 && On(jump, "_obj"));
+        Assert.True(Time.timeScale < 1 && Shown(jump, "_obj"));
         jump.OnClick();
-        Assert.True(Time.timeScale == 1 && !On(jump, "_obj"));
+        Assert.True(Time.timeScale == 1 && !Shown(jump, "_obj"));
         Run(12);
         Assert.False(obs.gameObject.activeSelf);
         Assert.InRange(chunk.position.x, -10, 10);
@@ -400,14 +399,14 @@ public class StoryPiecesTests : GameTest
         Dog();
         Trigger("_startTrigger");
         Trigger("_trigger");
-        Assert.True(Time.timeScale == 1 && On(sys, "_gameOverObj"));
+        Assert.True(Time.timeScale == 1 && Shown(sys, "_gameOverObj"));
         sys.OnContinueClick();
         Assert.Equal((false, (0, 0)), (result.Value, Cp));
         Assert.False(Ev("dog"));
     }
 
     static T[] Moves<T>(Func<Minigame_Dog_Button, T> move) => new[] { move(Make<Minigame_Dog_Button>()), move(Make<Minigame_Dog_Button>()) };
-    static Minigame_Dog_Button Lit<T>(T[] moves, Func<T, Minigame_Dog_Button> b) => moves.Select(b).Single(x => On(x, "_obj"));
+    static Minigame_Dog_Button Lit<T>(T[] moves, Func<T, Minigame_Dog_Button> b) => moves.Select(b).Single(x => Shown(x, "_obj"));
 
     MG_Boxing box;
 
@@ -436,7 +435,7 @@ public class StoryPiecesTests : GameTest
         var play = P;
         Boxing();
         Run(13.1f);
-        Assert.True(On(box, "_gameOver") && Field<Slider>(box, "_loseSlider").value == 0);
+        Assert.True(Shown(box, "_gameOver") && Field<Slider>(box, "_loseSlider").value == 0);
         box.OnContinueClick();
         Run(0.2f);
         Assert.Equal((false, (0, 0)), (result.Value, Cp));
@@ -476,8 +475,8 @@ public class StoryPiecesTests : GameTest
         var cafe = Cafe(1, 1);
         Run(5.1f);
         Assert.Equal(Lose, Light(cafe));
-        Assert.False(On(cafe, "_gameOver"));
+        Assert.False(Shown(cafe, "_gameOver"));
         Run(2.1f);
-        Assert.True(On(cafe, "_gameOver"));
+        Assert.True(Shown(cafe, "_gameOver"));
     }
 }
