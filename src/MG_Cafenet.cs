@@ -170,6 +170,11 @@ public class MG_Cafenet : StoryAdditive.AdditiveBase
     {
         SetLightColor(_winColor);
         _animator.SetTrigger("Win");
+        Invoke("goWin", 4);
+    }
+    void goWin()
+    {
+        EndAdditive(true);
     }
     public void Lose()
     {
@@ -185,6 +190,7 @@ public class MG_Cafenet : StoryAdditive.AdditiveBase
 
     public void OnContinueClick()
     {
+        EndAdditive(false);
     }
 
     public void SetLightColor(Color c)

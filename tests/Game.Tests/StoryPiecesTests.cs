@@ -442,23 +442,39 @@ public class StoryPiecesTests : GameTest
         Assert.True(P && P != play);
     }
 
-    MG_Cafenet Cafe(int win, int lose)
+    MG_Cafenet cafe;
+
+    // Opens the Cafenet scene from a zone by PlayAdditive, as the story does, and waits for its first prompt.
+    void Cafe(string scene, int win, int lose)
     {
-        var c = Make<MG_Cafenet>("_minTime", 0.5f, "_maxTime", 0.5f, "_winCount", win, "_loseCount", lose, "_winColor", Win, "_wrongColor", Miss,
-            "_loseColor", Lose, "Moves", Moves(b => new MG_Cafenet.Move { Button = b }));
-        Run(3.1f);
-        return c;
+        SceneManager.sceneLoaded += (s, m) => { if (s.name == scene) cafe = Make<MG_Cafenet>("_minTime", 0.5f, "_maxTime", 0.5f, "_winCount", win, "_loseCount", lose,
+            "_winColor", Win, "_wrongColor", Miss, "_loseColor", Lose, "Moves", Moves(b => new MG_Cafenet.Move { Button = b })); };
+        var zone = Make<InteractivePoint>("Jobs", new[] { new InteractivePoint.Job() });
+        zone.Jobs[0].Event.AddListener(() => P.PlayAdditive(scene, "in", "out", e => result = e));
+        zone.OnInteract();
+        Run(0.2f);
+        Street.Stop();
+        Run(3);
     }
 
     static readonly Color Win = new Color(0, 1, 0), Miss = new Color(1, 1, 0), Lose = new Color(1, 0, 0);
 
     static Color Light(MG_Cafenet c) => Field<SpriteRenderer>(c, "_light").color;
+    static AudioSource Street => Field<AudioSource[]>(P.Ambient, "_others")[0];
 
-    // Job 23: timed prompts with light colours: a miss, then a hit wins
-    [Fact]
-    public void CafenetLightsPromptsAndWins()
+    void BackInStory(bool won)
     {
-        var cafe = Cafe(1, 2);
+        Assert.Equal(won, result.Value);
+        Assert.True(!cafe && !Frozen && !P.BlackLoading.MyGameObject.activeSelf && Street.isPlaying);
+    }
+
+    // Job 23: timed prompts with light colours; a win hands true back to the story after the win
+    // animation, a loss shows the game-over page after 2 s and its continue hands false back
+    [Fact]
+    public void CafenetWinsOrLosesBackToTheStory()
+    {
+        Story();
+        Cafe("CafeWin", 1, 2);
         Assert.Equal(0.1f, Time.timeScale);
         Run(5.1f);
         Assert.Equal(Miss, Light(cafe));
@@ -466,17 +482,19 @@ public class StoryPiecesTests : GameTest
         Lit(cafe.Moves, m => m.Button).OnClick();
         Assert.Equal(Win, Light(cafe));
         Assert.Contains("Win", Field<Animator>(cafe, "_animator").Triggers);
-    }
+        Run(3.8f);
+        Assert.True(cafe && Frozen);
+        Run(0.3f);
+        BackInStory(true);
 
-    // Cafenet: a miss at the lose count loses, the game-over page after 2 s
-    [Fact]
-    public void CafenetLosesOnMisses()
-    {
-        var cafe = Cafe(1, 1);
+        Cafe("CafeLose", 1, 1);
         Run(5.1f);
         Assert.Equal(Lose, Light(cafe));
         Assert.False(Shown(cafe, "_gameOver"));
         Run(2.1f);
         Assert.True(Shown(cafe, "_gameOver"));
+        cafe.OnContinueClick();
+        Run(0.2f);
+        BackInStory(false);
     }
 }
