@@ -59,7 +59,10 @@ public static class Program
         return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
     }
 
-    /// <summary>What a UI button's On Click does: that public method of the named object's component.</summary>
+    /// <summary>
+    /// What a UI button's On Click does: that public method of the named object's component, only
+    /// where a button of the loaded scenes is wired to it.
+    /// </summary>
     static void Click(string objectName, string method, string arg)
     {
         foreach (var go in Object.FindObjectsByType<GameObject>(FindObjectsSortMode.None).Where(g => g.name == objectName))
@@ -67,12 +70,12 @@ public static class Program
             {
                 var m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
                     .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
-                if (m == null)
+                if (m == null || !SceneBuilder.Buttons.Contains((c.GetType(), method)))
                     continue;
                 var type = arg == null ? null : m.GetParameters()[0].ParameterType;
                 m.Invoke(c, arg == null ? null : new[] { type.IsEnum ? Enum.Parse(type, arg) : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture) });
                 return;
             }
-        Console.WriteLine("nothing to click: " + objectName + " " + method);
+        Console.WriteLine("no button of the loaded scenes: " + objectName + " " + method);
     }
 }

@@ -14,6 +14,15 @@ public static class SceneBuilder
 {
     public static readonly string[] BuildScenes = { "Boot", "StartMenu", "Story", "MarketGame" };
 
+    /// <summary>What the loaded scenes' buttons call, as their On Click holds in the editor: component and method.</summary>
+    public static readonly HashSet<(System.Type, string)> Buttons = new HashSet<(System.Type, string)>();
+
+    static void OnClick(System.Type component, params string[] methods)
+    {
+        foreach (var m in methods)
+            Buttons.Add((component, m));
+    }
+
     /// <summary>Hooks the scene loads and loads the first scene, as the player does at launch.</summary>
     public static void Launch()
     {
@@ -108,6 +117,10 @@ public static class SceneBuilder
         View<AdditiveSystem>("AdditiveSystem", "_obj");
         View<OfflineWorker>("OfflineWorker", "_page", t);
         Make<ServerSystem>("ServerSystem", t);
+
+        OnClick(typeof(MessageBox), "OnOkClick", "OnYesClick", "OnNoClick");
+        OnClick(typeof(ConversationSystem), "OnClick");
+        OnClick(typeof(OfflineWorker), "OnBuyClick", "OnCloseClick");
     }
 
     static void Shop()
@@ -133,6 +146,11 @@ public static class SceneBuilder
         World.Fill(free, pages[4].transform);
         free.TelegramURL = "https://t.me/placeholder";
         free.InstagramURL = "https://instagram.com/placeholder";
+
+        OnClick(typeof(CurrencyShop), "ShowTab", "OnWellcomeOfferClick", "Hide");
+        OnClick(typeof(CurrencyShop_TabButton), "OnClick");
+        OnClick(typeof(UI_CurrencyShop_Item), "OnClick");
+        OnClick(typeof(CurrencyShop_FreeTab), "OnClickShowAd", "OnTelegramClick", "OnInstagramClick", "OnShareClick");
     }
 
     static Camera MainCamera(string name)
@@ -161,6 +179,11 @@ public static class SceneBuilder
         var another = View<AnotherGameAd>("AnotherGame", "_obj");
         World.Set(another, "CafeLink", "bazaar://details?id=another.game");
         World.Set(another, "MyketLink", "myket://details?id=another.game");
+
+        OnClick(typeof(Menu_SelectEpisode), "Active", "Deactive", "OnClickContune");
+        OnClick(typeof(Menu_SelectEpisode_Button), "OnClick");
+        OnClick(typeof(AdiveryMainMenu), "OnHamsanClick");
+        OnClick(typeof(AnotherGameAd), "Active", "Download", "Deactive");
     }
 
     static void Story()
@@ -214,6 +237,11 @@ public static class SceneBuilder
         var job = new InteractivePoint.Job { HasItem = true, Item = new InteractivePoint.BuyItem { Icon = (Sprite)World.Blank(typeof(Sprite), "icon", null), FarsiName = "Lamp", CoinPrice = 50 } };
         job.Event.AddListener(() => StoryData.Instance.ReachCheckPoint(false));
         zone.Jobs = new[] { job };
+
+        OnClick(typeof(Story_Input), "OnClickLeft_Down", "OnClickLeft_Up", "OnClickRight_Down", "OnClickRight_Up", "OnTimeTravelBrokeClick");
+        OnClick(typeof(InteractionManager), "Interact");
+        OnClick(typeof(Story_GamePlay), "Pause", "UnPause", "OnUiClickMarket");
+        OnClick(typeof(Story_ShopPage), "OnBuyClick", "OnCancelClick");
     }
 
     static Story_EnvManager.Env Env(Transform parent, string name, float left, float right, int index, int other, float entry)
@@ -262,5 +290,6 @@ public static class SceneBuilder
     {
         MainCamera("MarketCamera");
         Make<Gameplay>("Gameplay").MyScene = SceneEnum.MarketGame;
+        OnClick(typeof(Gameplay), "LoadMainMenu", "LoadCurrentScene", "LoadPrisonScene", "LoadLevel");
     }
 }
