@@ -24,6 +24,7 @@ public class StoryPiecesTests : GameTest
     static void Tap() => ConversationSystem.Instance.OnClick();
     static bool Ev(string e) => EventManager.Instance.IsExistEvent(e);
     static (int, int) Cp => (SD.CurrentEpisode, SD.CurrentCheckPoint);
+    static AudioSource Street => Field<AudioSource[]>(P.Ambient, "_others")[0];
     static ConversationData Talk(params string[] l) => SceneBuilder.Talk(l);
 
     // Adds T, sets the fields named in kv (Me: its own object, transform or self), blanks the rest.
@@ -40,11 +41,13 @@ public class StoryPiecesTests : GameTest
         return c;
     }
 
-    // Opens an additive scene the test builds when the game loads it.
+    // Opens an additive scene from a zone by PlayAdditive, as the story does; the test builds it when the game loads it.
     void Open(string scene, Action build)
     {
         SceneManager.sceneLoaded += (s, m) => { if (s.name == scene) build(); };
-        P.PlayAdditive(scene, "in", "out", e => { result = e; calls++; });
+        var zone = Make<InteractivePoint>("Jobs", new[] { new InteractivePoint.Job() });
+        zone.Jobs[0].Event.AddListener(() => P.PlayAdditive(scene, "in", "out", e => { result = e; calls++; }));
+        zone.OnInteract();
         Run(0.2f);
     }
 
@@ -130,18 +133,17 @@ public class StoryPiecesTests : GameTest
     {
         Story();
         AdditiveBase mini = null;
-        var street = Field<AudioSource[]>(P.Ambient, "_others")[0];
         var arrow = Field<GameObject[]>(Story_ItemArrows.Instance, "_arrows")[0];
         Open("Mini", () => mini = World.Add<AdditiveBase>("Mini"));
         P.EnvironmentAudioMixer.GetFloat("Environment", out float vol);
         Assert.True(mini && Frozen && P.BlackLoading.MyGameObject.activeSelf && !arrow.activeSelf && vol == -80);
-        street.Stop();
+        Street.Stop();
         mini.EndAdditive(true);
         AdditiveSystem.Instance.End(false);
         P.EnvironmentAudioMixer.GetFloat("Environment", out vol);
         Assert.Equal((true, 1, -8f), (result.Value, calls, vol));
         Assert.False(Frozen || P.BlackLoading.MyGameObject.activeSelf);
-        Assert.True(arrow.activeSelf && street.isPlaying && Shown(AdditiveSystem.Instance, "_obj"));
+        Assert.True(arrow.activeSelf && Street.isPlaying && Shown(AdditiveSystem.Instance, "_obj"));
         Run(1.1f);
         Assert.True(!mini && !Shown(AdditiveSystem.Instance, "_obj"));
     }
@@ -444,15 +446,11 @@ public class StoryPiecesTests : GameTest
 
     MG_Cafenet cafe;
 
-    // Opens the Cafenet scene from a zone by PlayAdditive, as the story does, and waits for its first prompt.
+    // Opens the Cafenet scene and waits for its first prompt.
     void Cafe(string scene, int win, int lose)
     {
-        SceneManager.sceneLoaded += (s, m) => { if (s.name == scene) cafe = Make<MG_Cafenet>("_minTime", 0.5f, "_maxTime", 0.5f, "_winCount", win, "_loseCount", lose,
-            "_winColor", Win, "_wrongColor", Miss, "_loseColor", Lose, "Moves", Moves(b => new MG_Cafenet.Move { Button = b })); };
-        var zone = Make<InteractivePoint>("Jobs", new[] { new InteractivePoint.Job() });
-        zone.Jobs[0].Event.AddListener(() => P.PlayAdditive(scene, "in", "out", e => result = e));
-        zone.OnInteract();
-        Run(0.2f);
+        Open(scene, () => cafe = Make<MG_Cafenet>("_minTime", 0.5f, "_maxTime", 0.5f, "_winCount", win, "_loseCount", lose,
+            "_winColor", Win, "_wrongColor", Miss, "_loseColor", Lose, "Moves", Moves(b => new MG_Cafenet.Move { Button = b })));
         Street.Stop();
         Run(3);
     }
@@ -460,7 +458,6 @@ public class StoryPiecesTests : GameTest
     static readonly Color Win = new Color(0, 1, 0), Miss = new Color(1, 1, 0), Lose = new Color(1, 0, 0);
 
     static Color Light(MG_Cafenet c) => Field<SpriteRenderer>(c, "_light").color;
-    static AudioSource Street => Field<AudioSource[]>(P.Ambient, "_others")[0];
 
     void BackInStory(bool won)
     {
