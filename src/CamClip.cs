@@ -218,8 +218,8 @@ public class CamClip : MonoBehaviour
                     else tempDis += _distances[i];
                 }
 
-                // If every segment has zero length, min equals max and this divides by zero.
-                float fl = (mustHave - min) / (max - min);
+                // A zero-length segment has no span to divide, so f itself poses it.
+                float fl = max > min ? (mustHave - min) / (max - min) : f;
 
                 LerpShot(Shots[ind], Shots[ind + 1], fl);
                 break;
@@ -246,7 +246,7 @@ public class CamClip : MonoBehaviour
                     }
                     else tempDis += _distances[i];
                 }
-                float fl2 = (mustHave2 - min) / (max - min);
+                float fl2 = max > min ? (mustHave2 - min) / (max - min) : f;
 
                 LerpShot(Shots[ind], Shots[ind + 1], fl2);
                 break;

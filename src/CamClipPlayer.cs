@@ -82,9 +82,11 @@ public class CamClipPlayer : MonoBehaviour
     void deactiveClip()
     {
         _currentClip.Deactive();
-        _onEnd?.Invoke();
-        // Cleared so a later Play without a callback cannot rerun the old one.
+        Action onEnd = _onEnd;
+        // Cleared before the call so a later Play without a callback cannot rerun the old one, and a
+        // Play from the callback keeps its own.
         _onEnd = null;
+        onEnd?.Invoke();
         Story_GamePlay.Instance.UnFreeze();
     }
 

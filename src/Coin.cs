@@ -83,6 +83,7 @@ public class Coin : MonoBehaviour
             yield return null;
             elapsed_time += Time.deltaTime;
         }
+        transform.position = targetPos;
     }
 
     public static float EaseIn(float t)

@@ -29,6 +29,8 @@ public class CoinCircleRotator : MonoBehaviour
             yield return null;
             elapsed_time += Time.deltaTime;
         }
+        rotEulers.z = targetZ;
+        transform.rotation = Quaternion.Euler(rotEulers);
     }
 
     public float EaseIn(float t)

@@ -148,8 +148,14 @@ public class Episodes : MonoBehaviour
 
         Debug.Log("IsLastEpisode: " + result.IsLastEpisode);
         result.IsNew = false;
-        result.episodeIndex = this.CurrentEpisode;
-        result.FarsiName = this.GameEpisodes[this.CurrentEpisode].FarsiName;
+        // The game episode being played is the last one whose unlock point has been reached.
+        for (int i = 0; i < GameEpisodes.Length; i++)
+        {
+            if (GameEpisodes[i].UnlockEpisodeIndex < CurrentEpisode ||
+                (GameEpisodes[i].UnlockEpisodeIndex == CurrentEpisode && GameEpisodes[i].UnlockCheckpointIndex <= CurrentCheckPoint))
+                result.episodeIndex = i;
+        }
+        result.FarsiName = this.GameEpisodes[result.episodeIndex].FarsiName;
         return result;
     }
 
@@ -160,8 +166,8 @@ public class Episodes : MonoBehaviour
     public void StartNewEpisode(int index)
     {
 
-        CurrentEpisode = index;
-        CurrentCheckPoint = 0;
+        CurrentEpisode = GameEpisodes[index].PlayEpisodeIndex;
+        CurrentCheckPoint = GameEpisodes[index].PlayCheckpointIndex;
         MainManager.Instance.PlayStory();
     }
 

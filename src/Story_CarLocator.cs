@@ -56,9 +56,10 @@ public class Story_CarLocator : MonoBehaviour
         ScreenPoint_Viewport = new Vector2(Mathf.Clamp(ScreenPoint_Viewport.x, -CanvasRect.sizeDelta.x / 2 + arrowHalfWidth, CanvasRect.sizeDelta.x / 2 - arrowHalfWidth), ScreenPoint_Viewport.y);
         float angleToRot = Vector3.SignedAngle(target - MyCam.transform.position, MyCam.transform.forward, Vector3.up);
         // A target behind the camera projects mirrored, so it is forced to the side its signed
-        // angle points to.
+        // angle points to, and the arrow shows.
         if (Mathf.Abs(angleToRot) > 90)
         {
+            _animator.SetBool("Hide", false);
             ScreenPoint_Viewport = new Vector2(ScreenPoint_Viewport.x, -CanvasRect.sizeDelta.y / 2 + arrowHalfHeight);
             if (angleToRot > 0)
             {

@@ -271,8 +271,10 @@ public class Story_CharacterMove : MonoBehaviour
                     isAutoMove = false;
                     goRight = false;
                     goLeft = false;
-                    end_MoveToPos?.Invoke();
+                    // Cleared before the call, so a walk started from the callback keeps its own.
+                    System.Action end = end_MoveToPos;
                     end_MoveToPos = null;
+                    end?.Invoke();
                 }
             }
         }

@@ -15,11 +15,14 @@ public class Story_NPC : MonoBehaviour
     public bool InUpdate;
 
     Vector3 normalLook;
+    bool isLooking;
     public void LookAtPlayer(float x)
     {
-        // The scale from before each turn is saved, and in Update that is every frame, so
-        // LookNormal restores the last turn instead of the original pose.
-        normalLook = MyTransform.localScale;
+        // The scale from before the first turn is saved, so LookNormal restores the original pose
+        // however often the NPC turns.
+        if (!isLooking)
+            normalLook = MyTransform.localScale;
+        isLooking = true;
 
         if (MyTransform.position.x < x)
         {
@@ -37,6 +40,7 @@ public class Story_NPC : MonoBehaviour
     public void LookNormal()
     {
         MyTransform.localScale = normalLook;
+        isLooking = false;
     }
 
 

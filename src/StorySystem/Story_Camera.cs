@@ -44,8 +44,8 @@ namespace StorySystem
         public int CurrentProfile;
 
         /// <summary>
-        /// Width and height are measured once from the orthographic size at start; later zoom
-        /// changes do not update them, so clamping and IsInCamera use the starting view size.
+        /// Width and height are measured from the orthographic size at start, then from the current
+        /// profile's zoom at each clamp, so clamping and IsInCamera use the view the camera settles to.
         /// </summary>
         void Start()
         {
@@ -118,6 +118,8 @@ namespace StorySystem
         /// </summary>
         private Vector3 CheckPos(Vector3 p)
         {
+            height = GetCurrentProfile().Zoom * 2;
+            width = height * MyCamera.aspect;
             if (p.x + width / 2 > Story_EnvManager.Instance.GetEnv().RightLimit)
             {
                 p.x = Story_EnvManager.Instance.GetEnv().RightLimit - width / 2;

@@ -167,7 +167,7 @@ namespace StorySystem
         public void Update()
         {
 
-            if (Input.GetKeyDown(KeyCode.C))
+            if (Input.GetKeyDown(KeyCode.C) && CanMove)
             {
                 GoSkyCycle();
             }
@@ -307,7 +307,9 @@ namespace StorySystem
         }
         public void SetNullCurrentZone(InteractivePoint zone)
         {
-            if (CurrentPoint == zone && CurrentPoint.Visual != null)
+            if (CurrentPoint != zone)
+                return;
+            if (CurrentPoint.Visual != null)
                 CurrentPoint.Visual.SetOpen(false);
             CurrentPoint = null;
         }
@@ -347,15 +349,16 @@ namespace StorySystem
 
         #region SkyCycle
         /// <summary>
-        /// Camera switches to the sky and back when the cycle ends; input stays hidden meanwhile.
+        /// Camera switches to the sky and back when the cycle ends; the character stays frozen
+        /// meanwhile, so the key cannot start a second cycle.
         /// </summary>
         public void GoSkyCycle()
         {
-            _input.Hide();
+            FreezeCharacter();
             MyCamera.Switch();
             _sky.StartCycle(() =>
             {
-                _input.Show();
+                UnFreeze();
                 MyCamera.Switch();
             });
         }

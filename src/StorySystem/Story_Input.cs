@@ -4,7 +4,7 @@ using UnityEngine;
 namespace StorySystem
 {
     /// <summary>
-    /// Keyboard arrows mirror the on-screen buttons; all input is ignored while hidden or frozen.
+    /// Keyboard arrows mirror the on-screen buttons; presses are ignored while hidden or frozen.
     /// </summary>
     public class Story_Input : MonoBehaviour
     {
@@ -65,10 +65,7 @@ namespace StorySystem
 
         public void OnClickLeft_Up()
         {
-            // Release is also blocked while frozen, so a key held during a freeze is not released
-            // to the character.
-            if (!canMove)
-                return;
+            // Release always reaches the character, so a key let go during a freeze stops it.
             Story_GamePlay.Instance.MyCharacter.OnClickLeft_Up();
         }
 
@@ -81,8 +78,6 @@ namespace StorySystem
 
         public void OnClickRight_Up()
         {
-            if (!canMove)
-                return;
             Story_GamePlay.Instance.MyCharacter.OnClickRight_Up();
         }
 

@@ -109,7 +109,7 @@ public class BootAndStoryTests : GameTest
         Assert.Equal(2f, X, 3);
         Assert.True(avatars[0].Obj.activeSelf);
         Assert.False(avatars[1].Obj.activeSelf);
-        Assert.Equal(10 - 80f / 9, Cam.position.x, 2);
+        Assert.Equal(2f, Cam.position.x, 2);
         Assert.Equal(4f, Play.MyCamera.MyCamera.orthographicSize, 2);
         Assert.False(Shown(Core.Instance.BlackPageRefrence, "_obj"));
         Assert.False(Play.BlackLoading.MyGameObject.activeSelf);
@@ -166,7 +166,7 @@ public class BootAndStoryTests : GameTest
         Assert.False(avatars[0].Obj.activeSelf);
         Assert.Equal(1, Play.MyCamera.CurrentProfile);
         Assert.Equal(4f, Play.MyCamera.MyCamera.orthographicSize, 3);
-        Assert.Equal(-10 + 80f / 9, Cam.position.x, 2);
+        Assert.Equal(-10 + 64f / 9, Cam.position.x, 2);
         envs.SetEnv(0);
         Assert.Equal(17f, X, 3);
         Assert.True(avatars[0].Obj.activeSelf);
@@ -215,7 +215,10 @@ public class BootAndStoryTests : GameTest
         Assert.True(button.activeSelf);
         Assert.True(X > near + 0.3f);
         Play.MyCharacter.GetComponent<InteractionManager>().Interact();
-        Run(1);
+        Run(0.1f);
+        // Another zone cleared during the walk leaves this one current.
+        Play.SetCurrentZone(World.Obj("Other", null, false).AddComponent<InteractivePoint>(), false);
+        Run(0.9f);
         Assert.InRange(X, near - 0.2f, near + 0.2f);
         Assert.False(Play.CanMove);
         Assert.True(Play._input.IsHide);
@@ -227,6 +230,12 @@ public class BootAndStoryTests : GameTest
         Assert.False(Play._input.IsHide);
         Assert.False(zone.IsSelected);
         Assert.Null(Play.CurrentPoint);
+
+        // A walk started when another ends still reports its own end.
+        bool back = false;
+        Play.PlayerGoToPos(new Vector3(near - 1, 0, 0), () => Play.PlayerGoToPos(new Vector3(near, 0, 0), () => back = true));
+        Run(3);
+        Assert.True(back && !Play.PlayerGoingToPos);
     }
 
     [Fact]
@@ -277,6 +286,16 @@ public class BootAndStoryTests : GameTest
         state = Episodes.Instance.GetCurrentEpisode();
         Assert.True(state.IsLastEpisode);
         Assert.Equal(2, state.episodeIndex);
+
+        // A game episode that starts inside a story episode: E2 from checkpoint 1 of the first.
+        Save(0, 2);
+        Boot();
+        var e2 = Episodes.Instance.GameEpisodes[1];
+        e2.UnlockEpisodeIndex = e2.PlayEpisodeIndex = 0;
+        e2.UnlockCheckpointIndex = e2.PlayCheckpointIndex = 1;
+        Assert.Equal("E2", Episodes.Instance.GetCurrentEpisode().FarsiName);
+        Episodes.Instance.StartNewEpisode(1);
+        Assert.Equal((0, 1), (Episodes.Instance.CurrentEpisode, Episodes.Instance.CurrentCheckPoint));
     }
 
     [Fact]

@@ -35,6 +35,10 @@ public class EconomyTests : GameTest
         Story();
         Coins.AddCoin(300);
         Assert.Equal(4, Object.FindObjectsByType<Coin>(FindObjectsSortMode.None).Length);
+        // The circle ends its spin at 178 degrees whatever the frame length.
+        for (int i = 0; i < 8; i++)
+            EngineHost.Step(0.03f);
+        Assert.Equal(178f, Field<GameObject>(Coins, "_coinCircle").transform.rotation.eulerAngles.z, 3);
         Run(2);
         Assert.Empty(Object.FindObjectsByType<Coin>(FindObjectsSortMode.None));
         Coins.AddGem(5);

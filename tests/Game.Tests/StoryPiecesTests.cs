@@ -100,19 +100,31 @@ public class StoryPiecesTests : GameTest
         Assert.False(Shown(ConversationSystem.Instance, "_obj"));
     }
 
-    // Job 12: C shows the sky for 4.5 s with moving clouds, controls hidden
+    // Job 12: C shows the sky for 4.5 s with moving clouds, controls hidden; a walk key let go
+    // meanwhile stops the hero, and C again during the cycle does nothing
     [Fact]
     public void SkyCycleShowsTheSkyThenComesBack()
     {
         Story();
         var cloud = P._sky.Clouds[0];
+        var hero = P.MyCharacter.transform;
+        EngineHost.Press(KeyCode.RightArrow);
+        Run(0.1f);
         EngineHost.Press(KeyCode.C);
         Run(0.1f);
         float x = cloud.localPosition.x;
+        EngineHost.Release(KeyCode.RightArrow);
+        EngineHost.Release(KeyCode.C);
+        Run(0.1f);
+        EngineHost.Press(KeyCode.C);
         Run(1);
         Assert.True(x != cloud.localPosition.x && P._input.IsHide && P.MyCamera.Camera.position.y > 10);
-        Run(3.5f);
+        Run(3.4f);
         Assert.False(P._input.IsHide);
+        Assert.Same(P.MyCamera.CharacterPos, P.MyCamera.GetTarget());
+        float heroX = hero.position.x;
+        Run(1);
+        Assert.Equal(heroX, hero.position.x);
         Assert.Same(P.MyCamera.CharacterPos, P.MyCamera.GetTarget());
     }
 
@@ -260,6 +272,14 @@ public class StoryPiecesTests : GameTest
         Assert.True(Shown(P.CamClipPlayer, "_blackPageObj") && !ended);
         Run(0.2f);
         Assert.True(ended && !clip.Obj.activeSelf && !Frozen);
+
+        // A clip played from another's end keeps its own callback.
+        bool second = false;
+        P.CamClipPlayer.Play(Clip(0, 1), () => P.CamClipPlayer.Play(Clip(1, 2), () => second = true));
+        Run(1.1f);
+        Assert.True(Frozen && !second);
+        Run(1.1f);
+        Assert.True(second && !Frozen);
     }
 
     // CamClip: time mode splits the timeline by TimeToNext, distance mode by the path's length
@@ -273,6 +293,13 @@ public class StoryPiecesTests : GameTest
         clip.CurrentMode = CamClip.MoveType.Distance;
         clip.UpdateByTimeLine(0.5f);
         Assert.Equal((2f, 7f), (clip.CamT.position.x, clip.GetFullDuration()));
+
+        // Shots in one place that differ only in zoom
+        var still = Clip(3, 3);
+        still.Shots[1].Zoom = still.Shots[0].Zoom + 2;
+        still.CurrentMode = CamClip.MoveType.Distance;
+        still.UpdateByTimeLine(0.5f);
+        Assert.Equal((3f, still.Shots[0].Zoom + 1), (still.CamT.position.x, still.Cam.orthographicSize));
     }
 
     // Job 19: the market asks, loads the env's game scene, which reports itself and goes back
