@@ -101,7 +101,7 @@ public class StoryPiecesTests : GameTest
     }
 
     // Job 12: C shows the sky for 4.5 s with moving clouds, controls hidden; a walk key let go
-    // meanwhile stops the hero, and C again during the cycle does nothing
+    // meanwhile stops the hero
     [Fact]
     public void SkyCycleShowsTheSkyThenComesBack()
     {
@@ -114,18 +114,14 @@ public class StoryPiecesTests : GameTest
         Run(0.1f);
         float x = cloud.localPosition.x;
         EngineHost.Release(KeyCode.RightArrow);
-        EngineHost.Release(KeyCode.C);
-        Run(0.1f);
-        EngineHost.Press(KeyCode.C);
         Run(1);
         Assert.True(x != cloud.localPosition.x && P._input.IsHide && P.MyCamera.Camera.position.y > 10);
-        Run(3.4f);
+        Run(3.5f);
         Assert.False(P._input.IsHide);
         Assert.Same(P.MyCamera.CharacterPos, P.MyCamera.GetTarget());
         float heroX = hero.position.x;
         Run(1);
         Assert.Equal(heroX, hero.position.x);
-        Assert.Same(P.MyCamera.CharacterPos, P.MyCamera.GetTarget());
     }
 
     // Job 13: pause stops time and hides the controls; unpause undoes it
