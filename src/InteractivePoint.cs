@@ -85,7 +85,7 @@ public class InteractivePoint : MonoBehaviour, IInteractable, IInteractCancable
 
     public void OnCancleInteraction()
     {
-        if (Story_GamePlay.Instance.CurrentPoint == this && !IsSelected)
+        if (!IsSelected)
         {
             Story_GamePlay.Instance.SetNullCurrentZone(this);
         }
