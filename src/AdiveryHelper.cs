@@ -12,7 +12,7 @@ public class AdiveryHelper : InterestialAdSystemBase
     public string RewardAd_ID, Force_ID;
     bool isAvailble_reward, isAvailble_force;
 
-    AdiveryUnity.RewardedAd interstitial, rewarded;
+    RewardedAd interstitial, rewarded;
 
     override public bool IsRewardAdAvailable
     {
@@ -62,7 +62,7 @@ public class AdiveryHelper : InterestialAdSystemBase
 
         // Both placements must exist before any show; until Start runs the availability properties
         // return false because the fields are null.
-        interstitial = new AdiveryUnity.RewardedAd(Force_ID);
+        interstitial = new RewardedAd(Force_ID);
         interstitial.OnAdLoaded += OnInterstitialAdLoaded;
         interstitial.OnAdClosed += OnInterstitialAdClosed;
         interstitial.OnAdRewarded += Interstitial_OnAdRewarded;

@@ -71,7 +71,7 @@ public class AdiveryMainMenu : MonoBehaviour
     {
         // Characters per line, e.g. a width of 300 with LetterSize 15 gives 20; LetterSize must
         // not be zero.
-        var number = Mathf.RoundToInt((float)x / LetterSize);
+        var number = Mathf.RoundToInt(x / LetterSize);
         return PersianLang.Instance.GetText(MathHelper.BreakIntoLines(text, number));
     }
 

@@ -35,7 +35,7 @@ public class InteractionManager : MonoBehaviour
         IInteractCancable interactCancable = other.GetComponent<IInteractCancable>();
 
         // Cancelable objects are notified on every exit, even when no interaction started.
-        if(other.GetComponent<IInteractCancable>() != null)
+        if(interactCancable != null)
             interactCancable.OnCancleInteraction();
 
         // Leaving any collider clears the current target, not only the one entered last.

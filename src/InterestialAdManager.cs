@@ -130,15 +130,13 @@ public class InterestialAdManager : MonoBehaviour
             {
                 if (adSystems[i].IsEnabled && adSystems[i].IsAdAvailable)
                 {
-                    {
-                        // Only non-forced ads restart the timing gap, so forced ads do not delay
-                        // rewarded ones.
-                        if (!isForce)
-                            lastTime = Time.time;
-                        this.doneMethod = doneMethod;
-                        IsAdOnRunning = true;
-                        adSystems[i].ShowAd(_AdDone, isForce);
-                    }
+                    // Only non-forced ads restart the timing gap, so forced ads do not delay
+                    // rewarded ones.
+                    if (!isForce)
+                        lastTime = Time.time;
+                    this.doneMethod = doneMethod;
+                    IsAdOnRunning = true;
+                    adSystems[i].ShowAd(_AdDone, isForce);
                     return;
                 }
             }

@@ -41,9 +41,9 @@ public class MG_Boxing : StoryAdditive.AdditiveBase
     public void RefreshSlider()
     {
         // Both counts must be greater than zero, otherwise the division gives NaN or infinity.
-        _winSlider.value = (float)_successMove/(float)_winCount;
+        _winSlider.value = (float)_successMove/_winCount;
         // The lose slider drains as misses add up; e.g. 2 misses out of 5 shows 0.6.
-        _loseSlider.value = 1 - ((float)_wrongMove / (float)_loseCount);
+        _loseSlider.value = 1 - ((float)_wrongMove / _loseCount);
     }
 
     private void Start()
@@ -58,10 +58,10 @@ public class MG_Boxing : StoryAdditive.AdditiveBase
         _gameOver.SetActive(false);
         Moves[0].Button.Deactive();
         // Handlers are added with +=, so calling Init again doubles the click callbacks.
-        Moves[0].Button.OnClickEvent += new System.Action(Button0_OnClickEvent);
+        Moves[0].Button.OnClickEvent += Button0_OnClickEvent;
 
         Moves[1].Button.Deactive();
-        Moves[1].Button.OnClickEvent += new System.Action(Button1_OnClickEvent);
+        Moves[1].Button.OnClickEvent += Button1_OnClickEvent;
 
         // A 3 second delay before the first prompt.
         Invoke("startingPlay", 3);
