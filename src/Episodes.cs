@@ -100,33 +100,28 @@ public class Episodes : MonoBehaviour
 
     private void FirstInit()
     {
-
-        int CurrentEpisode = this.CurrentEpisode;
-        int CurrentCheckPoint = this.CurrentCheckPoint;
         if (GameEpisodes[1].UnlockEpisodeIndex == CurrentEpisode)
         {
             if (GameEpisodes[1].UnlockCheckpointIndex == CurrentCheckPoint)
             {
-                this.GameEpisodes[0].IsDone = true;
+                GameEpisodes[0].IsDone = true;
                 Debug.Log("Episode 1 is unlocked...");
             }
         }
         else if (GameEpisodes[1].UnlockEpisodeIndex < CurrentEpisode)
         {
-            this.GameEpisodes[0].IsDone = true;
+            GameEpisodes[0].IsDone = true;
         }
         IsFirstInited = true;
     }
 
     public EpisodeState GetCurrentEpisode()
     {
-        EpisodeState result;
-
-        result = new EpisodeState();
+        EpisodeState result = new EpisodeState();
         for (int i = 0; i < GameEpisodes.Length; i++)
         {
-            if (GameEpisodes[i].UnlockEpisodeIndex == this.CurrentEpisode &&
-                GameEpisodes[i].UnlockCheckpointIndex == this.CurrentCheckPoint)
+            if (GameEpisodes[i].UnlockEpisodeIndex == CurrentEpisode &&
+                GameEpisodes[i].UnlockCheckpointIndex == CurrentCheckPoint)
             {
                 result.IsNew = true;
                 result.episodeIndex = i;
@@ -155,7 +150,7 @@ public class Episodes : MonoBehaviour
                 (GameEpisodes[i].UnlockEpisodeIndex == CurrentEpisode && GameEpisodes[i].UnlockCheckpointIndex <= CurrentCheckPoint))
                 result.episodeIndex = i;
         }
-        result.FarsiName = this.GameEpisodes[result.episodeIndex].FarsiName;
+        result.FarsiName = GameEpisodes[result.episodeIndex].FarsiName;
         return result;
     }
 

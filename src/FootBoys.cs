@@ -108,7 +108,7 @@ public class FootBoys : MonoBehaviour
         }
         else
         {
-            var c1 = ConPacks[OfflineWorker.Instance.WorkerIndex].NormalPay[UnityEngine.Random.Range(0, ConPacks[OfflineWorker.Instance.WorkerIndex].NormalPay.Length)];
+            var c = ConPacks[OfflineWorker.Instance.WorkerIndex].NormalPay[UnityEngine.Random.Range(0, ConPacks[OfflineWorker.Instance.WorkerIndex].NormalPay.Length)];
         }
 
         // The doubling offer appears only when ad timing allows it and an ad is ready; otherwise
@@ -116,12 +116,12 @@ public class FootBoys : MonoBehaviour
         if (AdTiming.Instance.CanPlay() && InterestialAdManager.Instance.IsAdAvailable)
             MessageBox.Instance.AskMeessage("ﺎﺑ ﺪﯿﻫﺍﻮﺨﯿﻣ ﺎﯾﺁ .ﺖﺳﺍ ﻪﻜﺳ * ﺎﻤﺷ ﺪﻣﺁﺭﺩ".Replace("*", OfflineWorker.Instance.Coin.ToString()),
                 "؟ﺪﯿﻨﻛ ﺮﺑﺍﺮﺑﻭﺩ ﺍﺭ ﻥﺁ ﻩﺎﺗﻮﻛ ﻮﯾﺪﯾﻭ ﻚﯾ ﻥﺪﯾﺩ",
-             ree =>
+             answer =>
         {
-            if (ree)
-                InterestialAdManager.Instance.ShowAd((re, name) =>
+            if (answer)
+                InterestialAdManager.Instance.ShowAd((adResult, name) =>
                 {
-                    switch (re)
+                    switch (adResult)
                     {
                         case AdShowResult.Failed:
                         case AdShowResult.CancelledByUser:
@@ -176,9 +176,9 @@ public class FootBoys : MonoBehaviour
 
     void ShowBuyPage()
     {
-        OfflineWorker.Instance.ShowPage((r2) =>
+        OfflineWorker.Instance.ShowPage((bought) =>
         {
-            if (r2)
+            if (bought)
             {
                 BuyInteract.SetActive(false);
                 ConversationData con = BuyyedCon;

@@ -57,8 +57,8 @@ public class MG_Cafenet : StoryAdditive.AdditiveBase
     {
         // Win bar fills up with successes; lose bar drains with misses, e.g. 1 miss of 4 shows
         // 0.75.
-        _winSlider.value = ((float)_successMove / (float)_winCount );
-        _loseSlider.value = 1- ((float)_wrongMove/(float)_loseCount );
+        _winSlider.value = ((float)_successMove / _winCount );
+        _loseSlider.value = 1- ((float)_wrongMove/_loseCount );
 
     }
 
@@ -126,9 +126,9 @@ public class MG_Cafenet : StoryAdditive.AdditiveBase
         SetLightColor(_normalColor);
         // Upper bound of Random.Range with ints is exclusive, so any move index can be picked.
         _currentMove = UnityEngine.Random.Range(0,Moves.Length);
-        var ss = UnityEngine.Random.Range(_minTime, _maxTime);
-        Moves[_currentMove].Button.Active(ss);
-        _waitForMoveCoroutine = StartCoroutine(_waitForMove(ss));
+        var waitTime = UnityEngine.Random.Range(_minTime, _maxTime);
+        Moves[_currentMove].Button.Active(waitTime);
+        _waitForMoveCoroutine = StartCoroutine(_waitForMove(waitTime));
     }
     
     Coroutine _waitForMoveCoroutine;

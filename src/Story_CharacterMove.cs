@@ -33,14 +33,12 @@ public class Story_CharacterMove : MonoBehaviour
         goLeft = false;
         goRight = false;
 
-        var targetPos = pos;
-
         // The limits are refreshed before placing, and then the given position is set as is, so a
         // spawn point outside the limits is not clamped.
         RefreshEnv();
 
-        MyDriver.MyTransform.position = targetPos;
-        MyDriver.Spawn(targetPos);
+        MyDriver.MyTransform.position = pos;
+        MyDriver.Spawn(pos);
 
         for (int i = 0; i < MyDriver.Avatars.Length; i++)
         {

@@ -42,7 +42,7 @@ namespace StorySystem
         public CharacterState CurrentChracterState;
         public Vector3 DefaultSpawnPos;
         public Vector3 CarSpawnPos;
-        public StorySystem.Story_AmbientSfx Ambient;
+        public Story_AmbientSfx Ambient;
         public AudioMixer EnvironmentAudioMixer;
         public float RainVolume;
 
@@ -221,10 +221,10 @@ namespace StorySystem
             if (MyCharacter == null)
                 return;
 
-            bool isR = false;
+            bool lookRight = false;
             if (MyCharacter.MyDriver.MyTransform.position.x < pos.x)
-                isR = true;
-            MyCharacter.SetForward(isR);
+                lookRight = true;
+            MyCharacter.SetForward(lookRight);
         }
 
         #region Conversation System
