@@ -34,7 +34,7 @@ public class BootAndStoryTests : GameTest
         World.Frame();
     }
 
-    // Job 1: Core starts at 30 fps, vSync off, survives the load and opens the start menu
+    // Core starts at 30 fps, vSync off, survives the load and opens the start menu
     [Fact]
     public void Boot_SetsPacingAndLoadsStartScene()
     {
@@ -47,7 +47,7 @@ public class BootAndStoryTests : GameTest
         Assert.False(Shown(Core.Instance.BlackPageRefrence, "_obj"));
     }
 
-    // Job 2: the menu shows the new episode, locks and ticks; continue starts it
+    // the menu shows the new episode, locks and ticks; continue starts it
     [Fact]
     public void EpisodeMenu_ShowsStateAndContinueStartsEpisode()
     {
@@ -64,7 +64,7 @@ public class BootAndStoryTests : GameTest
         Assert.Equal("Task 1-1", StoryData.Instance.GetCurrentCheckpoint().InGameTask);
     }
 
-    // Job 3: a locked episode button tells why; an open one asks, then restarts from it
+    // a locked episode button tells why; an open one asks, then restarts from it
     [Fact]
     public void EpisodeButton_LockedTellsOpenAsksThenRestarts()
     {
@@ -84,7 +84,7 @@ public class BootAndStoryTests : GameTest
         Assert.Equal((1, 0), (Episodes.Instance.CurrentEpisode, Episodes.Instance.CurrentCheckPoint));
     }
 
-    // Job 4: FirstInit marks episode 1 done for a save past episode 2's unlock point
+    // FirstInit marks episode 1 done for a save past episode 2's unlock point
     [Fact]
     public void FirstInit_MarksFirstEpisodeDoneForLaterSave()
     {
@@ -95,7 +95,7 @@ public class BootAndStoryTests : GameTest
         Assert.True(Episodes.Instance.IsFirstInited);
     }
 
-    // Job 5: the hero appears at the checkpoint's place, the camera snaps, page hides, street plays
+    // the hero appears at the checkpoint's place, the camera snaps, page hides, street plays
     [Fact]
     public void StoryStart_PlacesHeroCameraAndAmbience()
     {
@@ -117,7 +117,7 @@ public class BootAndStoryTests : GameTest
         Assert.True(Play.CanMove);
     }
 
-    // Job 6: keys walk, a quick second tap runs, limits and blocks stop the hero, frozen ignores input
+    // keys walk, a quick second tap runs, limits and blocks stop the hero, frozen ignores input
     [Fact]
     public void Walking_KeysRunLimitsBlocksAndFreeze()
     {
@@ -151,7 +151,7 @@ public class BootAndStoryTests : GameTest
         Assert.InRange(X, 11.9f, 12);
     }
 
-    // Job 7: SetEnv shows one, spawns by the one left, sets avatar and camera profile
+    // SetEnv shows one, spawns by the one left, sets avatar and camera profile
     [Fact]
     public void SetEnv_ShowsOneSpawnsByLastSetsAvatarAndProfile()
     {
@@ -173,7 +173,7 @@ public class BootAndStoryTests : GameTest
         Assert.Equal(0, Play.MyCamera.CurrentProfile);
     }
 
-    // Job 8: the camera follows inside the limits, takes profiles and goes to the sky
+    // the camera follows inside the limits, takes profiles and goes to the sky
     [Fact]
     public void Camera_FollowsWithinLimitsProfilesAndSky()
     {
@@ -198,7 +198,7 @@ public class BootAndStoryTests : GameTest
         Assert.Equal(0f, Cam.position.x, 1);
     }
 
-    // Job 9: the interact button sends the hero near the zone, frozen while its job runs, then freed
+    // the interact button sends the hero near the zone, frozen while its job runs, then freed
     [Fact]
     public void Zone_InteractWalksNearFreezesRunsJobAndFrees()
     {

@@ -26,7 +26,7 @@ public class EconomyTests : GameTest
         Run(0.2f);
     }
 
-    // Job 24: coins and gems added, spent, saved for the next boot; coins fly from the pool
+    // coins and gems added, spent, saved for the next boot; coins fly from the pool
     [Fact]
     public void CoinsAndGemsAreSpentSavedAndFly()
     {
@@ -53,7 +53,7 @@ public class EconomyTests : GameTest
         File.Delete(file);
     }
 
-    // Job 25: shop tabs and items; unpaid packs fail to the tab for more; chests for gems; welcome offer
+    // shop tabs and items; unpaid packs fail to the tab for more; chests for gems; welcome offer
     [Fact]
     public void ShopShowsItemsAndSellsPacks()
     {
@@ -84,7 +84,7 @@ public class EconomyTests : GameTest
         Assert.Equal((3000, 25), (Coins.Coin, Coins.Gem));
     }
 
-    // Job 26: purchases through either store: unpaid fails, paid grants and is consumed
+    // purchases through either store: unpaid fails, paid grants and is consumed
     [Fact]
     public void PurchasesGrantOnlyWhenPaidOnBothStores()
     {
@@ -105,7 +105,7 @@ public class EconomyTests : GameTest
         }
     }
 
-    // Job 27: free coins: ad with cooldown and polling, reward after OK, daily limit; social bonus once
+    // free coins: ad with cooldown and polling, reward after OK, daily limit; social bonus once
     [Fact]
     public void FreeTabRewardsAdsAndSocialVisitsOnce()
     {
@@ -156,7 +156,7 @@ public class EconomyTests : GameTest
         Assert.Equal(600, Coins.Coin);
     }
 
-    // Job 28: the ad manager picks the first enabled system, keeps its gap, counts shown ads
+    // the ad manager picks the first enabled system, keeps its gap, counts shown ads
     [Fact]
     public void AdManagerPicksSystemKeepsGapAndCounts()
     {
@@ -198,7 +198,7 @@ public class EconomyTests : GameTest
         }
     }
 
-    // Job 29: the native promo stays hidden until its ad loads, then shows it and records clicks
+    // the native promo stays hidden until its ad loads, then shows it and records clicks
     [Fact]
     public void NativePromoShowsLoadedAdAndRecordsClick()
     {
@@ -230,7 +230,7 @@ public class EconomyTests : GameTest
         return fb;
     }
 
-    // Job 30: the worker is sold behind a purchase, earns up to its cap, pays out doubled by an ad
+    // the worker is sold behind a purchase, earns up to its cap, pays out doubled by an ad
     [Fact]
     public void OfflineWorkerIsBoughtEarnsAndPaysDoubled()
     {
@@ -262,7 +262,7 @@ public class EconomyTests : GameTest
         Assert.True(!fb.GiveCoinInteract[1].activeSelf && Story_GamePlay.Instance.CanMove);
     }
 
-    // Job 31: the other game's promo shows its item after 2 s; download opens the store's link
+    // the other game's promo shows its item after 2 s; download opens the store's link
     [Fact]
     public void AnotherGameAdOpensCurrentStoreLink()
     {
@@ -279,7 +279,7 @@ public class EconomyTests : GameTest
         Assert.Equal("myket://details?id=another.game", EngineHost.LastURL);
     }
 
-    // Job 32: UseBooster spends saved counts and stops at zero
+    // UseBooster spends saved counts and stops at zero
     [Fact]
     public void UseBoosterSpendsSavedCount()
     {
@@ -290,7 +290,7 @@ public class EconomyTests : GameTest
         Assert.Equal(0, UserData.GetInt("Booster-ExtraPatience-Count", -1));
     }
 
-    // Job 33: the databases load from Resources
+    // the databases load from Resources
     [Fact]
     public void DatabasesLoadFromResources()
     {
@@ -302,7 +302,7 @@ public class EconomyTests : GameTest
         Assert.Equal((true, 2f), (cp.SpawnCustomPos, cp.CustomX));
     }
 
-    // Job 34: EasyList adds and saves teams; IsEasy matches exactly
+    // EasyList adds and saves teams; IsEasy matches exactly
     [Fact]
     public void EasyListSavesTeams()
     {
@@ -320,7 +320,7 @@ public class EconomyTests : GameTest
         Assert.Equal(new[] { "A", "B" }, again.Teams);
     }
 
-    // Job 35: Story_Database keeps done flags by episode name
+    // Story_Database keeps done flags by episode name
     [Fact]
     public void StoryDatabaseDoneByName()
     {
@@ -331,7 +331,7 @@ public class EconomyTests : GameTest
         Assert.True(!db.Episodes[0].Done && new Story_Database.Episode { Name = "E2" }.Done);
     }
 
-    // Job 36: LaundryGameItem resets and picks its shirt
+    // LaundryGameItem resets and picks its shirt
     [Fact]
     public void LaundryItemResetsAndSetsShirt()
     {

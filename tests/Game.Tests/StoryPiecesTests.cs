@@ -51,7 +51,7 @@ public class StoryPiecesTests : GameTest
         Run(0.2f);
     }
 
-    // Job 10: a zone's item bought with coins; too few coins refused
+    // a zone's item bought with coins; too few coins refused
     [Fact]
     public void ShopPageBuysTheZoneItemWithCoins()
     {
@@ -71,7 +71,7 @@ public class StoryPiecesTests : GameTest
         Assert.False(Frozen);
     }
 
-    // Job 11: lines one by one, callback at the end (time-travel button, FootBoys, the test component)
+    // lines one by one, callback at the end (time-travel button, FootBoys, the test component)
     [Fact]
     public void ConversationsShowLinesThenCallBack()
     {
@@ -100,7 +100,7 @@ public class StoryPiecesTests : GameTest
         Assert.False(Shown(ConversationSystem.Instance, "_obj"));
     }
 
-    // Job 12: C shows the sky for 4.5 s with moving clouds, controls hidden; a walk key let go
+    // C shows the sky for 4.5 s with moving clouds, controls hidden; a walk key let go
     // meanwhile stops the hero
     [Fact]
     public void SkyCycleShowsTheSkyThenComesBack()
@@ -124,7 +124,7 @@ public class StoryPiecesTests : GameTest
         Assert.Equal(heroX, hero.position.x);
     }
 
-    // Job 13: pause stops time and hides the controls; unpause undoes it
+    // pause stops time and hides the controls; unpause undoes it
     [Fact]
     public void PauseStopsTimeUntilUnpaused()
     {
@@ -135,7 +135,7 @@ public class StoryPiecesTests : GameTest
         Assert.False(Time.timeScale == 0 || Shown(P._pause, "_obj") || P._input.IsHide);
     }
 
-    // Job 14: PlayAdditive shows the loading page, opens the scene, on its end undoes it all (result once)
+    // PlayAdditive shows the loading page, opens the scene, on its end undoes it all (result once)
     [Fact]
     public void PlayAdditiveOpensTheSceneAndReturnsItsResult()
     {
@@ -156,7 +156,7 @@ public class StoryPiecesTests : GameTest
         Assert.True(!mini && !Shown(AdditiveSystem.Instance, "_obj"));
     }
 
-    // Job 15: the board shows the checkpoint's task and changes on ReachCheckPoint
+    // the board shows the checkpoint's task and changes on ReachCheckPoint
     [Fact]
     public void TaskBoardFollowsTheCheckpoint()
     {
@@ -168,7 +168,7 @@ public class StoryPiecesTests : GameTest
         Assert.Equal("Task 1-2", board._taskText.text);
     }
 
-    // Job 16: ReachCheckPoint goes to the next episode, saves, marks the finished episode done
+    // ReachCheckPoint goes to the next episode, saves, marks the finished episode done
     [Fact]
     public void ReachCheckPointAdvancesSavesAndMarksEpisodesDone()
     {
@@ -197,7 +197,7 @@ public class StoryPiecesTests : GameTest
         Assert.Equal(new[] { false, false, true }, Episodes.Instance.GameEpisodes.Select(e => e.IsDone));
     }
 
-    // Job 17: C00 from an auto zone plays its additive cutscene with its events; C11, C21, C30
+    // C00 from an auto zone plays its additive cutscene with its events; C11, C21, C30
     [Fact]
     public void CutscenePiecesPlayTheirParts()
     {
@@ -249,7 +249,7 @@ public class StoryPiecesTests : GameTest
         return clip;
     }
 
-    // Job 18: CamClipPlayer plays a clip under black pages to the main camera, then frees the hero
+    // CamClipPlayer plays a clip under black pages to the main camera, then frees the hero
     [Fact]
     public void CamClipPlayerPlaysAClipAndFreesTheHero()
     {
@@ -298,7 +298,7 @@ public class StoryPiecesTests : GameTest
         Assert.Equal((3f, still.Shots[0].Zoom + 1), (still.CamT.position.x, still.Cam.orthographicSize));
     }
 
-    // Job 19: the market asks, loads the env's game scene, which reports itself and goes back
+    // the market asks, loads the env's game scene, which reports itself and goes back
     [Fact]
     public void MarketGameIsAskedPlayedAndLeft()
     {
@@ -326,7 +326,7 @@ public class StoryPiecesTests : GameTest
         Assert.Equal("StartMenu", SceneManager.GetActiveScene().name);
     }
 
-    // Job 20: NPC, side walk, car arrow, avatars, CameraFollow, image effect
+    // NPC, side walk, car arrow, avatars, CameraFollow, image effect
     [Fact]
     public void SceneDressingDoesItsPart()
     {
@@ -394,7 +394,7 @@ public class StoryPiecesTests : GameTest
         sys = Make<Minigame_Dog_System>("_base", b, "_obstacles", new[] { obs }, "_shoutOut", new AudioSource[0], "_winCount", 1);
     });
 
-    // Job 21: obstacle comes, the start trigger slows time and arms jump, a tap passes, a win ends it
+    // obstacle comes, the start trigger slows time and arms jump, a tap passes, a win ends it
     [Fact]
     public void DogGameWinsByJumpingTheObstacle()
     {
@@ -438,7 +438,7 @@ public class StoryPiecesTests : GameTest
     void Boxing() => Open("Box", () => box = Make<MG_Boxing>("_minTime", 1f, "_maxTime", 1f, "_winCount", 1, "_loseCount", 1, "SuccesEvent", "box", "ReachCheckPoint", true,
         "_punchSfx", new[] { World.Add<AudioSource>("Punch") }, "Moves", Moves(b => new MG_Boxing.Move { Button = b })));
 
-    // Job 22: a timed prompt, a hit fills the slider and wins, the additive ends with event and checkpoint
+    // a timed prompt, a hit fills the slider and wins, the additive ends with event and checkpoint
     [Fact]
     public void BoxingWinEndsWithEventAndCheckpoint()
     {
@@ -488,7 +488,7 @@ public class StoryPiecesTests : GameTest
         Assert.True(!cafe && !Frozen && !P.BlackLoading.MyGameObject.activeSelf && Street.isPlaying);
     }
 
-    // Job 23: timed prompts with light colours; a win hands true back to the story after the win
+    // timed prompts with light colours; a win hands true back to the story after the win
     // animation, a loss shows the game-over page after 2 s and its continue hands false back
     [Fact]
     public void CafenetWinsOrLosesBackToTheStory()
